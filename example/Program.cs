@@ -5,7 +5,7 @@ using UnityEngine;
 // runs the frame loop and reads typed commands that stand in for the headset and the touch screen.
 public static class Program
 {
-	public const float FRAME = 1f / 60f;
+	const float FRAME = 1f / 60f;
 	const string HELP = "Commands: look X Y Z (the head turns) | click NAME (a tap) | wait SECONDS | show";
 
 	static void Main()
