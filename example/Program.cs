@@ -69,13 +69,15 @@ public static class Program
 				if ( go.activeInHierarchy )
 				{
 					string text = go.name + " " + go.transform.position;
-					if ( null != go.renderer && null != go.renderer.material.mainTexture )
+					Renderer shown = go.renderer;
+					if ( null != shown && null != shown.material.mainTexture )
 					{
-						text += " texture " + go.renderer.material.mainTexture.name;
+						text += " texture " + shown.material.mainTexture.name;
 					}
-					if ( null != go.GetComponent<TweenAlpha>() )
+					TweenAlpha tween = go.GetComponent<TweenAlpha>();
+					if ( null != tween )
 					{
-						text += " alpha " + go.GetComponent<TweenAlpha>().value.ToString( "0.##" );
+						text += " alpha " + tween.value.ToString( "0.##" );
 					}
 					Console.WriteLine( text );
 				}
@@ -107,8 +109,9 @@ public static class Program
 	{
 		GameObject go = Button( parent, name, onClick, x, 0f, z );
 		GazeAnimButton btn = go.AddComponent<GazeAnimButton>();
-		go.GetComponent<UISpriteAnimationPlus>().namePrefix = "Gaze";
-		go.GetComponent<UISpriteAnimationPlus>().frameCount = 10;
+		UISpriteAnimationPlus anim = go.GetComponent<UISpriteAnimationPlus>();
+		anim.namePrefix = "Gaze";
+		anim.frameCount = 10;
 		btn.gazeStartAudio = go.AddComponent<AudioSource>();
 		btn.gazeStoppedAudio = go.AddComponent<AudioSource>();
 		btn.gazeMainLg = Child( go, "MainLg" );
