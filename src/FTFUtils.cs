@@ -13,11 +13,11 @@ public class FTFUtils
 		if ( IsGearVR() )
 		{
 		    gearVRCamController.SetActive(true);
-            Object.Destroy( cardboardCamController.gameObject );
+            Object.Destroy( cardboardCamController );
 		}
 		else
 		{
-			Object.Destroy( gearVRCamController.gameObject );
+			Object.Destroy( gearVRCamController );
 			cardboardCamController.SetActive(true);
 		}
 	}

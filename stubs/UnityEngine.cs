@@ -89,7 +89,6 @@ namespace UnityEngine
 
 		public bool activeSelf { get; protected set; } = true;
 		public bool activeInHierarchy { get { return activeSelf && ( null == transform.parent || transform.parent.gameObject.activeInHierarchy ); } }
-		public GameObject gameObject { get { return this; } }
 		public Renderer renderer { get { return GetComponent<Renderer>(); } }
 
 		public void SetActive( bool value )
